@@ -8,7 +8,7 @@ using PdfArray = iTextSharp.text.pdf.PdfArray;
 using PdfObject = iTextSharp.text.pdf.PdfObject;
 using PdfNumber = iTextSharp.text.pdf.PdfNumber;
 using PdfString = iTextSharp.text.pdf.PdfString;
-using PRStream = iTextSharp.text.pdf.PRStream;
+using PRStream = iTextSharp.text.pdf.PrStream;
 
 namespace PDFExtract
 {
@@ -23,13 +23,13 @@ namespace PDFExtract
                 PdfReader reader = new PdfReader(pdf_name);
                 int j = 0;
 
-                PdfDictionary dictNames = reader.Catalog.GetAsDict(PdfName.NAMES);
+                PdfDictionary dictNames = reader.Catalog.GetAsDict(PdfName.Names);
                 if (dictNames != null)
                 {
-                    PdfDictionary dictEmbedded = dictNames.GetAsDict(PdfName.EMBEDDEDFILES);
+                    PdfDictionary dictEmbedded = dictNames.GetAsDict(PdfName.Embeddedfiles);
                     if (dictEmbedded != null)
                     {
-                        PdfArray arrayNames = dictEmbedded.GetAsArray(PdfName.NAMES);
+                        PdfArray arrayNames = dictEmbedded.GetAsArray(PdfName.Names);
                         if (arrayNames != null)
                         {
                             j = arrayNames.Size;
