@@ -19,8 +19,10 @@ namespace PDFExtract
             if (args.Length >= 2)
             {
                 string pdf_name = args[0];
+                if (args[1].Length > 0 && !Path.EndsInDirectorySeparator(args[1]))
+                    args[1] += Path.DirectorySeparatorChar;
 
-                PdfReader reader = new PdfReader(pdf_name);
+                using PdfReader reader = new PdfReader(pdf_name);
                 int j = 0;
 
                 PdfDictionary dictNames = reader.Catalog.GetAsDict(PdfName.Names);

@@ -47,6 +47,11 @@ public class ProgramTests
         Assert.Equal("x,y\n1,2\n", File.ReadAllText(outFolder + "b.csv"));
         Assert.Equal(new[] { outFolder + "a.txt", outFolder + "b.csv" },
             printed.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries));
+
+        string bareFolder = Path.Combine(Path.GetDirectoryName(pdf), "bare");
+        Directory.CreateDirectory(bareFolder);
+        Run(pdf, bareFolder);
+        Assert.Equal("first file", File.ReadAllText(Path.Combine(bareFolder, "a.txt")));
     }
 
     [Fact]
